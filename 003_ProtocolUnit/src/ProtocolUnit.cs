@@ -25,4 +25,14 @@ namespace ProtocolUnit
         Searching,
         Connected,
     }
+    /// <summary>
+    /// The box's working mode, as it reports it in status key 110.
+    /// </summary>
+    public enum WorkingMode
+    {
+        Disabled = 0,
+        Enabled,
+        LearningNoThrottle,
+        LearningFullThrottle,
+    }
 }
