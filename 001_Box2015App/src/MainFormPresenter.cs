@@ -150,8 +150,13 @@ namespace Box2015App
         /// </summary>
         public void Connect(string comport)
         {
+            Connect(new ComportGateway(comport));
+        }
+
+        public void Connect(IGateway gateway)
+        {
             Disconnect();
-            _deviceAgent = new DeviceAgent(comport);
+            _deviceAgent = new DeviceAgent(gateway);
             _deviceAgent.OnConnectionStatusChanged += BoxManagerOnConnectionStatusChanged;
             _deviceAgent.OnGotNewStatus += _deviceAgent_OnGotNewStatus;
             _deviceAgent.MapsKeeper.MapUpdated += MapsKeeper_MapUpdated;

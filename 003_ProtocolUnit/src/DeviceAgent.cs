@@ -193,7 +193,7 @@ namespace ProtocolUnit
 
                         if (_sendMapsRequest)
                         {
-                            SendMaps();
+                            SendMap(0);
                             _sendMapsRequest = false;
                         }
 
