@@ -295,7 +295,7 @@ namespace Box2015App
                 _deviceAgent.Config.ThrottleBlockConfig.ProgramsEvParams[i].EvEngineStartLevel = bc.ThrottleBlockConfig.ProgramsEvParams[i].EvEngineStartLevel;
                 _deviceAgent.Config.ThrottleBlockConfig.ProgramsEvParams[i].EvHardKickdownAbove = bc.ThrottleBlockConfig.ProgramsEvParams[i].EvHardKickdownAbove;
                 _deviceAgent.Config.ThrottleBlockConfig.ProgramsEvParams[i].EvStopKickdownBelow = bc.ThrottleBlockConfig.ProgramsEvParams[i].EvStopKickdownBelow;
-                _deviceAgent.Config.ThrottleBlockConfig.ProgramsEvParams[i].EvHardKickdownAbove = bc.ThrottleBlockConfig.ProgramsEvParams[i].EvHardKickdownAbove;
+                _deviceAgent.Config.ThrottleBlockConfig.ProgramsEvParams[i].EvStartKickdownAbove = bc.ThrottleBlockConfig.ProgramsEvParams[i].EvStartKickdownAbove;
             }
 
             // Expects at least 8 programs with at least 16 cells each in the first MapData. Fewer
