@@ -102,10 +102,10 @@ namespace Box2015App
                                            
                 // The result is an integer percentage of the learned span, clamped to 0..100. With
                 // NoThrottle 400, FullThrottle 3600 and raw 2000, the result is 1600*100/3200 =
-                // 50.
+                // 50. With no span learned yet (equal ends) it is 0.
                 var del = Math.Abs(rawMax - rawMin);
                 var raw2 = raw - rawMin;
-                ActualXPercent = Math.Min(100, Math.Max(0, raw2 * 100 / del));
+                ActualXPercent = del == 0 ? 0 : Math.Min(100, Math.Max(0, raw2 * 100 / del));
                 // Scales 0..4095 counts to 0..5 V, so 2048 gives about 2.50 V. Key 103 is read
                 // without its own check, so a status carrying 102 must also carry 103.
                 ActualVoltageIn0 = dic[102] * 5 / 4095.0;

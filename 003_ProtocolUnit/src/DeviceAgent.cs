@@ -36,6 +36,7 @@ namespace ProtocolUnit
             set
             {
                 _boxStatus = value;
+                IsConnected = _boxStatus == ProtocolUnit.BoxStatus.Connected;
                 log.Info("Box status changed to " + _boxStatus);
                 if (OnConnectionStatusChanged != null)
                     OnConnectionStatusChanged(_boxStatus);
@@ -465,7 +466,7 @@ namespace ProtocolUnit
             {
                 for (byte rpm = 0; rpm < 16; rpm++)
                 {
-                    packageToSend.DataBytes[counter] = _mapsKeeper.GetMap(0)[pedalPos, 0, rpm];
+                    packageToSend.DataBytes[counter] = _mapsKeeper.GetMap(mapId)[pedalPos, rpm, 0];
                     counter++;
                 }
             }
@@ -547,14 +548,14 @@ namespace ProtocolUnit
             // matches the low-byte-first decode of type 162.
             var tempStorage = new List<byte>();
             tempStorage.Add(throttleBlockConfig.Mode);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai0NoThrottle)[0]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai0NoThrottle)[1]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai0FullThrottle)[0]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai0FullThrottle)[1]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai1NoThrottle)[0]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai1NoThrottle)[1]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai1FullThrottle)[0]);
-            tempStorage.Add(BitConverter.GetBytes(Config.ThrottleBlockConfig.Ai1FullThrottle)[1]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai0NoThrottle)[0]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai0NoThrottle)[1]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai0FullThrottle)[0]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai0FullThrottle)[1]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai1NoThrottle)[0]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai1NoThrottle)[1]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai1FullThrottle)[0]);
+            tempStorage.Add(BitConverter.GetBytes(throttleBlockConfig.Ai1FullThrottle)[1]);
 
             // ProgramsEvParams must hold at least 8 entries, or this throws before anything is
             // sent.

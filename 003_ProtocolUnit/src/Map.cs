@@ -28,13 +28,12 @@ namespace ProtocolUnit
         {
             get
             {
-                // Each program occupies a SizeX*SizeY block; within it the row is multiplied by
-                // SizeY, not SizeX.
-                return _dataBytes[ program * SizeX * SizeY + y * SizeY + x];
+                // Each program occupies a SizeX*SizeY block; within it each row holds SizeX cells.
+                return _dataBytes[ program * SizeX * SizeY + y * SizeX + x];
             }
             set
             {
-                _dataBytes[ program * SizeX * SizeY + y * SizeY + x] = value;
+                _dataBytes[ program * SizeX * SizeY + y * SizeX + x] = value;
             }
         }
 

@@ -44,10 +44,8 @@ namespace ProtocolUnit
             }
             var data = new byte[x*y*programsCount];
             Array.Copy(bytes,4,data,0,x*y*programsCount);
+            // SetBytes raises MapUpdated through Map_MapUpdated.
             _mapsDictionary[mapId].SetBytes(data);
-            // SetBytes already raises MapUpdated through Map_MapUpdated, so listeners get this map
-            // twice per payload.
-            OnMapUpdated(_mapsDictionary[mapId]);
 
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Model;
 using PedalBox;
 using ProtocolUnit;
 using Xunit;
@@ -65,6 +66,12 @@ namespace Box2015App.Tests
 
             _box.Input0 = 4000;
             Wait.Until(() => _presenter.ActualXPercent == 100);
+
+            // No learned span yet: the pedal shows 0% and the status keeps coming.
+            _presenter.ThrottleBlockConfig.Ai0FullThrottle = _presenter.ThrottleBlockConfig.Ai0NoThrottle;
+            _box.Input0 = 1000;
+            Wait.Until(() => _presenter.ActualVoltageIn0 == 1000 * 5 / 4095.0);
+            Assert.Equal(0, _presenter.ActualXPercent);
         }
 
         [Fact]
@@ -150,6 +157,10 @@ namespace Box2015App.Tests
                 config.ProgramsEvParams.SelectMany(p => new int[] { p.EvStartKickdownAbove, p.EvStopKickdownBelow, p.EvHardKickdownAbove, p.EvEngineStartLevel }));
             Assert.Equal(new short[] { 400, 3600, 200, 1800 },
                 new[] { _presenter.Ai0NoThrottle, _presenter.Ai0FullThrottle, _presenter.Ai1NoThrottle, _presenter.Ai1FullThrottle });
+
+            _presenter.SendThrottleBoxParams(new ThrottleBlockConfig { Ai0NoThrottle = 500, Ai0FullThrottle = 3000, Ai1NoThrottle = 300, Ai1FullThrottle = 1500 });
+            Wait.Until(() => BitConverter.ToInt16(_box.ThrottleParams, 1) == 500);
+            Assert.Equal(new short[] { 500, 3000, 300, 1500 }, Enumerable.Range(0, 4).Select(i => BitConverter.ToInt16(_box.ThrottleParams, 1 + 2 * i)));
         }
 
         [Fact]
@@ -199,10 +210,36 @@ namespace Box2015App.Tests
             var mapRead = false;
             agent.MapsKeeper.MapUpdated += map => mapRead = true;
             Wait.Until(() => mapRead);
+            Assert.True(agent.IsConnected);
             agent.MapsKeeper.GetMap(0).GetBytes()[17] = 77;
             agent.SendMaps();
             Wait.Until(() => box.MapCells[17] == 77);
             agent.Disconnect();
+            Assert.False(agent.IsConnected);
+        }
+
+        [Fact]
+        public void SendMapSendsTheCellsOfTheMapItNames()
+        {
+            var wire = new FramingTests.Wire();
+            var agent = new DeviceAgent(wire);
+            var cells = Enumerable.Range(0, 8 * 16).Select(i => (byte)i).ToArray();
+            agent.MapsKeeper.AnalizeNewData(new byte[] { 0, 16, 1, 8 }.Concat(new byte[8 * 16]).ToArray());
+            agent.MapsKeeper.AnalizeNewData(new byte[] { 1, 16, 1, 8 }.Concat(cells).ToArray());
+            agent.SendMap(1);
+            agent.Disconnect();
+            Assert.Equal(new byte[] { 1 }.Concat(cells), wire.Sent.Single(frame => frame[2] == 34).Skip(4).Take(1 + 8 * 16));
+        }
+
+        [Fact]
+        public void MapCellsLieRowAfterRowInEachProgramsBlock()
+        {
+            var map = new ProtocolUnit.Map(0, 2, 4, 2);
+            for (byte program = 0; program < 2; program++)
+                for (byte y = 0; y < 2; y++)
+                    for (byte x = 0; x < 4; x++)
+                        map[program, x, y] = (byte)(program * 8 + y * 4 + x);
+            Assert.Equal(Enumerable.Range(0, 16).Select(i => (byte)i), map.GetBytes());
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Box2015App.Tests
         /// <summary>
         /// Both ends of one wire: what is sent is kept, and what is received is raised by the test.
         /// </summary>
-        private class Wire : IGateway
+        internal class Wire : IGateway
         {
             public readonly List<byte[]> Sent = new List<byte[]>();
             public event Action<byte[]> OnBytesRecived;
