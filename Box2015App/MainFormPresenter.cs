@@ -19,7 +19,7 @@ namespace Box2015App
 
         public event Action<BoxStatus> BoxStatusChanged;
 
-        private void BoxManagerOnConnectionStatusChanged(BoxStatus boxStatus)
+        private void _deviceAgent_OnConnectionStatusChanged(BoxStatus boxStatus)
         {
             BoxStatus = boxStatus;
             if (BoxStatusChanged != null)
@@ -104,8 +104,8 @@ namespace Box2015App
                 // NoThrottle 400, FullThrottle 3600 and raw 2000, the result is 1600*100/3200 =
                 // 50. With no span learned yet (equal ends) it is 0.
                 var del = Math.Abs(rawMax - rawMin);
-                var raw2 = raw - rawMin;
-                ActualXPercent = del == 0 ? 0 : Math.Min(100, Math.Max(0, raw2 * 100 / del));
+                var rawAboveMin = raw - rawMin;
+                ActualXPercent = del == 0 ? 0 : Math.Min(100, Math.Max(0, rawAboveMin * 100 / del));
                 // Scales 0..4095 counts to 0..5 V, so 2048 gives about 2.50 V. Key 103 is read
                 // without its own check, so a status carrying 102 must also carry 103.
                 ActualVoltageIn0 = dic[102] * 5 / 4095.0;
@@ -157,7 +157,7 @@ namespace Box2015App
         {
             Disconnect();
             _deviceAgent = new DeviceAgent(gateway);
-            _deviceAgent.OnConnectionStatusChanged += BoxManagerOnConnectionStatusChanged;
+            _deviceAgent.OnConnectionStatusChanged += _deviceAgent_OnConnectionStatusChanged;
             _deviceAgent.OnGotNewStatus += _deviceAgent_OnGotNewStatus;
             _deviceAgent.MapsKeeper.MapUpdated += MapsKeeper_MapUpdated;
         }
@@ -259,20 +259,18 @@ namespace Box2015App
             // One MapData holds 8 programs of 16 cell bytes each. LoadConfigFile reads it back
             // from MapsDatas[0].
             var mapData = new MapData();
-            var ddd = new List<ProgramMapData>();
+            var programsData = new List<ProgramMapData>();
             for (int i = 0; i < 8; i++)
             {
                 var progMap = new ProgramMapData();
                 progMap.ProgNum = i + 1;
-                var pmd = progMap;
                 for (int ii = 0; ii < 16; ii++)
                 {
-                    var byf = MapBytes[i, ii];
-                    pmd.CellsBytes.Add(byf);
+                    progMap.CellsBytes.Add(MapBytes[i, ii]);
                 }
-                ddd.Add(pmd);
+                programsData.Add(progMap);
             }
-            mapData.ProgramsData.AddRange(ddd);
+            mapData.ProgramsData.AddRange(programsData);
             bc.MapsDatas.Add(mapData);
             
             XmlImportExport.SaveToFile(filePath, bc);

@@ -51,7 +51,7 @@ namespace ProtocolUnit
         volatile bool _sendMapsRequest;
         bool _disconnectRequest;
         DateTime _lastPackageDateTime;
-        Thread _task;
+        Thread _thread;
         bool _waitingForMapsReadResponse;
 
         public Model.BoxConfig Config;
@@ -149,10 +149,10 @@ namespace ProtocolUnit
 
             // The worker starts inside the constructor. Handlers attached after construction can
             // miss the first status changes, such as Searching.
-            _task = new Thread(ThreadLoop);
+            _thread = new Thread(ThreadLoop);
             // A background thread does not keep the process alive on exit.
-            _task.IsBackground = true;
-            _task.Start();
+            _thread.IsBackground = true;
+            _thread.Start();
         }
 
         void ThreadLoop()
@@ -187,8 +187,8 @@ namespace ProtocolUnit
                         // Every received package refreshes this timestamp, and status polling
                         // keeps replies coming. Silence over 1.5 s throws into the catch below,
                         // which closes the link and starts a new connect cycle.
-                        var timeBeforeLastPackage = DateTime.Now - _lastPackageDateTime;
-                        if (timeBeforeLastPackage.TotalSeconds > 1.5)
+                        var timeSinceLastPackage = DateTime.Now - _lastPackageDateTime;
+                        if (timeSinceLastPackage.TotalSeconds > 1.5)
                             if (!Debugger.IsAttached) // Just don't do it when debug
                                 throw new TimeoutException("No response in last 1.5 seconds");
 
@@ -250,13 +250,13 @@ namespace ProtocolUnit
 
             for (int i = 0; i < 20; i++)
             {
-                if (!_task.IsAlive) return;
+                if (!_thread.IsAlive) return;
                 Thread.Sleep(100);
             }
 
             // Used only if the worker did not stop within 2 s. Cleanup then runs here on the
             // caller's thread.
-            _task.Abort();
+            _thread.Abort();
             CloseConnection();
             ThreadDestructor();
         }
@@ -588,33 +588,33 @@ namespace ProtocolUnit
                 return;
 
             Config.ThrottleBlockConfig.Mode = recivedPackage.DataBytes[0];
-            int backuper = 1;
+            int offset = 1;
 
             // Values are low byte first: 0x10, 0x02 gives 0x0210 = 528. Convert.ToInt16 throws
             // OverflowException when the high byte is 0x80 or more, because the sum is above
             // 32767.
-            Config.ThrottleBlockConfig.Ai0NoThrottle = Convert.ToInt16(recivedPackage.DataBytes[backuper + 1] * 256 + recivedPackage.DataBytes[backuper]);
-            backuper += 2;
-            Config.ThrottleBlockConfig.Ai0FullThrottle = Convert.ToInt16(recivedPackage.DataBytes[backuper + 1] * 256 + recivedPackage.DataBytes[backuper]);
-            backuper += 2;
-            Config.ThrottleBlockConfig.Ai1NoThrottle = Convert.ToInt16(recivedPackage.DataBytes[backuper + 1] * 256 + recivedPackage.DataBytes[backuper]);
-            backuper += 2;
-            Config.ThrottleBlockConfig.Ai1FullThrottle = Convert.ToInt16(recivedPackage.DataBytes[backuper + 1] * 256 + recivedPackage.DataBytes[backuper]);
-            backuper += 2;
+            Config.ThrottleBlockConfig.Ai0NoThrottle = Convert.ToInt16(recivedPackage.DataBytes[offset + 1] * 256 + recivedPackage.DataBytes[offset]);
+            offset += 2;
+            Config.ThrottleBlockConfig.Ai0FullThrottle = Convert.ToInt16(recivedPackage.DataBytes[offset + 1] * 256 + recivedPackage.DataBytes[offset]);
+            offset += 2;
+            Config.ThrottleBlockConfig.Ai1NoThrottle = Convert.ToInt16(recivedPackage.DataBytes[offset + 1] * 256 + recivedPackage.DataBytes[offset]);
+            offset += 2;
+            Config.ThrottleBlockConfig.Ai1FullThrottle = Convert.ToInt16(recivedPackage.DataBytes[offset + 1] * 256 + recivedPackage.DataBytes[offset]);
+            offset += 2;
 
             // This expects 41 data bytes, the same layout that is sent as type 160. A shorter
             // payload throws partway through and leaves some fields updated and others not.
             for (int i = 0; i < 8; i++)
             {
                 var currentProgEvParams = Config.ThrottleBlockConfig.ProgramsEvParams[i];
-                currentProgEvParams.EvStartKickdownAbove = recivedPackage.DataBytes[backuper];
-                backuper++;
-                currentProgEvParams.EvStopKickdownBelow = recivedPackage.DataBytes[backuper];
-                backuper++;
-                currentProgEvParams.EvHardKickdownAbove = recivedPackage.DataBytes[backuper];
-                backuper++;
-                currentProgEvParams.EvEngineStartLevel = recivedPackage.DataBytes[backuper];
-                backuper++;
+                currentProgEvParams.EvStartKickdownAbove = recivedPackage.DataBytes[offset];
+                offset++;
+                currentProgEvParams.EvStopKickdownBelow = recivedPackage.DataBytes[offset];
+                offset++;
+                currentProgEvParams.EvHardKickdownAbove = recivedPackage.DataBytes[offset];
+                offset++;
+                currentProgEvParams.EvEngineStartLevel = recivedPackage.DataBytes[offset];
+                offset++;
             }
         }
 
@@ -645,8 +645,8 @@ namespace ProtocolUnit
                 DataBytes = new byte[2],
             };
 
-            packageToSend.DataBytes[0] = (byte)7;
-            packageToSend.DataBytes[1] = (byte)0xFF;
+            packageToSend.DataBytes[0] = 7;
+            packageToSend.DataBytes[1] = 0xFF;
             _packageSender.SendPackage(packageToSend);
         }
         #endregion
