@@ -6,7 +6,7 @@ using ProtocolUnit;
 namespace Box2015App
 {
     /// <summary>
-    /// Offers each of the presenter's jobs. Its events come on the agent's threads, so they are
+    /// Offers each of the presenter's commands. Its events come on the agent's threads, so they are
     /// marshalled with BeginInvoke.
     /// </summary>
     public partial class MainForm : Form

@@ -8,14 +8,14 @@ using Xunit;
 namespace Box2015App.Tests
 {
     /// <summary>
-    /// The presenter's jobs, each through the presenter connected to the stand-in box.
+    /// The presenter's commands, each through the presenter connected to the stand-in box.
     /// </summary>
-    public class BoxJobsTests : IDisposable
+    public class MainFormPresenterTests : IDisposable
     {
         private readonly StandInBox _box = new StandInBox();
         private readonly MainFormPresenter _presenter = new MainFormPresenter();
 
-        public BoxJobsTests()
+        public MainFormPresenterTests()
         {
             _presenter.Connect(_box);
             // The first status comes after the map and the throttle params are read.
