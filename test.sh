@@ -12,7 +12,7 @@ dotnet build Box2015App.sln -nologo -v quiet
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 log=$(mktemp)
 status=0
-xvfb-run -a mono "$runner" tests/Box2015App.Tests/bin/Debug/net48/Box2015App.Tests.dll -parallel none | tee "$log" || status=$?
+xvfb-run -a -s "-ac" mono "$runner" tests/Box2015App.Tests/bin/Debug/net48/Box2015App.Tests.dll -parallel none | tee "$log" || status=$?
 read -r total errors failed skipped <<< "$(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' "$log" | tr -dc '0-9 ' || echo '0 1 0 0')"
 rm -f "$log"
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
